@@ -1,7 +1,10 @@
+using Castle.MicroKernel;
 using Castle.MicroKernel.Registration;
 using Castle.MicroKernel.SubSystems.Configuration;
 using Castle.Windsor;
+using PatientBridge.Contracts.Interfaces;
 using PatientBridge.Shared.Functions;
+using PatientBridge.Shared.Windows;
 using PatientBridge.ViewModel;
 
 namespace PatientBridge
@@ -16,6 +19,8 @@ namespace PatientBridge
                 Component.For<ConfigurationViewModel>().LifestyleTransient(),
                 Component.For<MainViewModel>().LifestyleTransient(),
                 Component.For<ErrorViewModel>().LifestyleTransient(),
+                Component.For<IProvideWindow>().ImplementedBy<WindowProvider>(),
+                Component.For<IProvideUiElement>().ImplementedBy<Win32UiElementProvider>(),
                 Component.For<ICreateViewModel>().Instance(new ViewModelFactory(container))
             );
         }
@@ -32,7 +37,7 @@ namespace PatientBridge
 
         TModel ICreateViewModel.Create<TModel>(object createParamsAsAnonymousType)
         {
-            return _container.Resolve<TModel>(createParamsAsAnonymousType);
+            return _container.Resolve<TModel>(Arguments.FromProperties(createParamsAsAnonymousType));
         }
 
         TModel ICreateViewModel.Create<TModel>()

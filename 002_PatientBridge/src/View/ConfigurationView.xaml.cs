@@ -1,4 +1,3 @@
-using Castle.Core.Internal;
 using PatientBridge.Contracts.Objects;
 using PatientBridge.Shared.Properties;
 using PatientBridge.ViewModel;
@@ -27,7 +26,7 @@ namespace PatientBridge.View
         /// <param name="e"></param>
         private void OnWindowClosing(object sender, CancelEventArgs e)
         {
-            if (MenuButtonLoadedProfilesComboBox.SelectionBoxItem.ToString().IsNullOrEmpty())
+            if (string.IsNullOrEmpty(MenuButtonLoadedProfilesComboBox.SelectionBoxItem.ToString()))
             {
                 return;
             }
