@@ -8,6 +8,7 @@ using PatientBridge.Shared.Windows;
 using PatientBridge.View;
 using System;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.IO.MemoryMappedFiles;
@@ -366,8 +367,9 @@ namespace PatientBridge.ViewModel
             // enough to continue.
             if (string.IsNullOrEmpty(_patientId) && string.IsNullOrEmpty(_firstNameText) && string.IsNullOrEmpty(_lastNameText) && string.IsNullOrEmpty(_birthdayText))
             {
-                // This error path returns without re-enabling sending, unlike the others.
                 ShowError("Could not read Data\nfrom Practice Management Software!");
+                NoRunningSearchForContentTask = true;
+
                 return;
             }
 
@@ -402,8 +404,19 @@ namespace PatientBridge.ViewModel
                 // Writes the byte count as an Int32 at offset 0 and the text from offset 4.
                 accessor.Write(0, buffer.Length);
                 accessor.WriteArray(4, buffer, 0, buffer.Length);
+                // The written bytes stay in the map after its view is released.
+                accessor.Dispose();
                 // The tool gets the map name as its only argument to open the shared data.
-                var r64startInfo = Process.Start(r64StartPath, "PatientData_For_PatientBridgeImport");
+                Process r64startInfo;
+                try
+                {
+                    r64startInfo = Process.Start(r64StartPath, "PatientData_For_PatientBridgeImport");
+                }
+                catch (Win32Exception)
+                {
+                    // A missing or unstartable file counts as a failed start.
+                    r64startInfo = null;
+                }
                 if (r64startInfo == null)
                 {
                     ShowError("Could not start PatientBridgeImport.exe!");
@@ -411,9 +424,16 @@ namespace PatientBridge.ViewModel
 
                     return;
                 }
-                // Waits at most 60 seconds; ExitCode throws if the process is still running after
-                // the timeout.
-                r64startInfo.WaitForExit(60000);
+                // Waits at most 60 seconds without blocking the window; a tool still running then
+                // has no exit code, so that is a failure of its own.
+                if (!await Task.Run(() => r64startInfo.WaitForExit(60000)))
+                {
+                    r64startInfo.Dispose();
+                    ShowError("PatientBridgeImport.exe did not finish within 60 seconds!");
+                    NoRunningSearchForContentTask = true;
+
+                    return;
+                }
 
                 // Exit code 0 means success; 2, 3 and 4 are specific failures, and any other code
                 // gets the generic start message.
@@ -434,6 +454,7 @@ namespace PatientBridge.ViewModel
                         readData = "An error occured during start of PatientBridgeImport.exe!";
                         break;
                 }
+                r64startInfo.Dispose();
             }
 
             // An empty message means success; sending stays disabled in that case.
