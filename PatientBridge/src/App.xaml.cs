@@ -26,12 +26,12 @@ namespace PatientBridge
             container.Kernel.Resolver.AddSubResolver(new ArrayResolver(container.Kernel));
             container.Install(Castle.Windsor.Installer.FromAssembly.InDirectory(new AssemblyFilter("")));
 
-            IProvideUiElement[] uiElements = container.ResolveAll<IProvideUiElement>();
+            IProvideUiElement[] providers = container.ResolveAll<IProvideUiElement>();
             List<Profile> profiles = new List<Profile>();
 
-            foreach (IProvideUiElement uiElement in uiElements)
+            foreach (IProvideUiElement provider in providers)
             {
-                List<Profile> loadedSubProfiles = uiElement.LoadProfiles(Settings.Default.ProfileSavePath);
+                List<Profile> loadedSubProfiles = provider.LoadProfiles(Settings.Default.ProfileSavePath);
 
                 if (loadedSubProfiles != null)
                 {

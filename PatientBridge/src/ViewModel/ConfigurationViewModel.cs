@@ -116,7 +116,7 @@ namespace PatientBridge.ViewModel
                     if (_selectedProfile != null)
                     {
                         SelectedProvider =
-                            _uiElementProviders.First(element => element.ParserId.Equals(_selectedProfile.ParserId));
+                            _uiElementProviders.First(provider => provider.ParserId.Equals(_selectedProfile.ParserId));
                     }
 
                     NotifyChanged("SelectedProfile");
@@ -445,7 +445,7 @@ namespace PatientBridge.ViewModel
                 return;
             }
 
-            var provider = _uiElementProviders.FirstOrDefault(element => element.CanProvide(createProfileViewModel.WindowInfo));
+            var provider = _uiElementProviders.FirstOrDefault(candidate => candidate.CanProvide(createProfileViewModel.WindowInfo));
             if (provider == null)
             {
                 ShowError("Found no Provider!");

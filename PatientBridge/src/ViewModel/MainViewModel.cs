@@ -100,7 +100,7 @@ namespace PatientBridge.ViewModel
                         // Throws if no provider has the profile's ParserId, because First has no
                         // fallback.
                         SelectedProvider =
-                            _uiElementProviders.First(element => element.ParserId.Equals(_selectedProfile.ParserId));
+                            _uiElementProviders.First(provider => provider.ParserId.Equals(_selectedProfile.ParserId));
                     }
 
                     NotifyChanged("SelectedProfile");
@@ -138,9 +138,9 @@ namespace PatientBridge.ViewModel
         {
             _profileList = new ObservableCollection<Profile>();
 
-            foreach (var element in _uiElementProviders)
+            foreach (var provider in _uiElementProviders)
             {
-                var profiles = element.LoadProfiles(Settings.Default.ProfileSavePath);
+                var profiles = provider.LoadProfiles(Settings.Default.ProfileSavePath);
                 if (profiles != null)
                 {
                     foreach (var profile in profiles)
