@@ -393,7 +393,7 @@ namespace PatientBridge.ViewModel
 
             // UTF-32 gives 4 bytes per character, so for example 25 characters make 100 bytes.
             var buffer = Encoding.UTF32.GetBytes(data);
-            string readData = string.Empty;
+            string errorMessage = string.Empty;
             // The map holds a 4-byte length prefix followed by the payload: 100 payload bytes need
             // 104 bytes. The map lives only within this using block, so the tool must read it
             // before the block ends.
@@ -407,17 +407,17 @@ namespace PatientBridge.ViewModel
                 // The written bytes stay in the map after its view is released.
                 accessor.Dispose();
                 // The tool gets the map name as its only argument to open the shared data.
-                Process r64startInfo;
+                Process r64Process;
                 try
                 {
-                    r64startInfo = Process.Start(r64StartPath, "PatientData_For_PatientBridgeImport");
+                    r64Process = Process.Start(r64StartPath, "PatientData_For_PatientBridgeImport");
                 }
                 catch (Win32Exception)
                 {
                     // A missing or unstartable file counts as a failed start.
-                    r64startInfo = null;
+                    r64Process = null;
                 }
-                if (r64startInfo == null)
+                if (r64Process == null)
                 {
                     ShowError("Could not start PatientBridgeImport.exe!");
                     NoRunningSearchForContentTask = true;
@@ -426,9 +426,9 @@ namespace PatientBridge.ViewModel
                 }
                 // Waits at most 60 seconds without blocking the window; a tool still running then
                 // has no exit code, so that is a failure of its own.
-                if (!await Task.Run(() => r64startInfo.WaitForExit(60000)))
+                if (!await Task.Run(() => r64Process.WaitForExit(60000)))
                 {
-                    r64startInfo.Dispose();
+                    r64Process.Dispose();
                     ShowError("PatientBridgeImport.exe did not finish within 60 seconds!");
                     NoRunningSearchForContentTask = true;
 
@@ -437,30 +437,30 @@ namespace PatientBridge.ViewModel
 
                 // Exit code 0 means success; 2, 3 and 4 are specific failures, and any other code
                 // gets the generic start message.
-                switch (r64startInfo.ExitCode)
+                switch (r64Process.ExitCode)
                 {
                     case 0:
                         break;
                     case 2:
-                        readData = "An error occured during start of PatientBridgeImport.exe!";
+                        errorMessage = "An error occured during start of PatientBridgeImport.exe!";
                         break;
                     case 3:
-                        readData = "License for PatientBridge is missing.";
+                        errorMessage = "License for PatientBridge is missing.";
                         break;
                     case 4:
-                        readData = "At: " + r64StartPath + " already exists, import was canceled.";
+                        errorMessage = "At: " + r64StartPath + " already exists, import was canceled.";
                         break;
                     default:
-                        readData = "An error occured during start of PatientBridgeImport.exe!";
+                        errorMessage = "An error occured during start of PatientBridgeImport.exe!";
                         break;
                 }
-                r64startInfo.Dispose();
+                r64Process.Dispose();
             }
 
             // An empty message means success; sending stays disabled in that case.
-            if (readData != string.Empty)
+            if (errorMessage != string.Empty)
             {
-                ShowError(readData);
+                ShowError(errorMessage);
                 NoRunningSearchForContentTask = true;
             }
         }
